@@ -1,0 +1,9 @@
+namespace MeldeRo.Application.DTOs.Category.RemoveCategory.Model
+{
+    /// <summary>
+    /// Has no members; it keeps the operation's folder set complete.
+    /// </summary>
+    public class RemoveCategoryModel
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace MeldeRo.Application.DTOs.Option.RemoveOptionValue.Model;
+/// <summary>
+/// Has no members.
+/// </summary>
+public class RemoveOptionValueModel
+{
+}

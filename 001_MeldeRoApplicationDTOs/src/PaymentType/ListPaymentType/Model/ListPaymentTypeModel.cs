@@ -1,0 +1,7 @@
+namespace MeldeRo.Application.DTOs.PaymentType.ListPaymentType.Model;
+/// <summary>
+/// Has no members.
+/// </summary>
+public class ListPaymentTypeModel
+{
+}

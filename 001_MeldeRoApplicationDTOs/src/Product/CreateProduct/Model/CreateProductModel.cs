@@ -1,0 +1,7 @@
+namespace MeldeRo.Application.DTOs.Product.CreateProduct.Model;
+/// <summary>
+/// Has no members.
+/// </summary>
+public class CreateProductModel
+{
+}

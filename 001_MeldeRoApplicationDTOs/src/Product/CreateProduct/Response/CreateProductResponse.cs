@@ -1,0 +1,8 @@
+namespace MeldeRo.Application.DTOs.Product.CreateProduct.Response;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class CreateProductResponse
+{
+}

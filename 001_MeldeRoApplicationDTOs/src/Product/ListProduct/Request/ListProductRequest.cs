@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.DTOs.Product.ListProduct.Request;
+
+public class ListProductRequest
+{
+}

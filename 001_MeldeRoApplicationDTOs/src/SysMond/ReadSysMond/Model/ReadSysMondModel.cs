@@ -1,0 +1,7 @@
+namespace MeldeRo.Application.DTOs.SysMond.ReadSysMond.Model;
+/// <summary>
+/// Has no members.
+/// </summary>
+public class ReadSysMondModel
+{
+}
