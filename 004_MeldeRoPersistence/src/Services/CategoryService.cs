@@ -253,7 +253,7 @@ namespace MeldeRo.Persistence.Services
                 var allSources = await _sourceReadRepository.GetAll(false).ToListAsync(cancellationToken);
                 var sourceMap = allSources.ToDictionary(x => x.Id, x => x);
 
-                var allCategories = await _categoryReadRepository.GetAll(false).ToListAsync(cancellationToken);
+                var allCategories = await _categoryReadRepository.GetAll().ToListAsync(cancellationToken);
                 // Built before Pass 1, but holds the same tracked instances, so parents exported
                 // in Pass 1 already carry their new DordaViaId when Pass 2 reads them here.
                 var categoryMap = allCategories.ToDictionary(x => x.Id, x => x);

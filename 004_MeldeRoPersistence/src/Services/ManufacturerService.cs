@@ -221,7 +221,7 @@ namespace MeldeRo.Persistence.Services
                         x =>
                             x.DordaViaId == null ||
                             x.IsDirty == true,
-                        enableTracking: true)
+                        tracking: true)
                     .ToListAsync(cancellationToken);
 
                 if (manufacturers.Count == 0)

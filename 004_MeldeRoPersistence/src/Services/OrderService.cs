@@ -665,7 +665,7 @@ public class OrderService : IOrderService
         return await _orderReadRepository.GetWhere(
             o => !o.IsInvoiceSent
                  && o.ErpCode != null
-                 && !string.Equals(o.ErpCode.Trim(), "NAN", StringComparison.OrdinalIgnoreCase)
+                 && o.ErpCode.Trim().ToUpper() != "NAN"
                  && o.Customer != null
                  && o.Customer.ErpCode != null
                  && !string.IsNullOrWhiteSpace(o.Customer.ErpCode),

@@ -2,7 +2,6 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using MeldeRo.Application.Abstractions.Services;
 using MeldeRo.Application.Abstractions.Vendor.DordaVia;
-using MeldeRo.Application.DTOs.OrderStatus.Common;
 using MeldeRo.Application.DTOs.OrderStatus.ListOrderStatus.Response;
 using MeldeRo.Application.Repositories;
 using MeldeRo.Application.Repositories.OrderStatus;

@@ -13,8 +13,10 @@ public enum SourceEnum
     Opencart = 6,
     N11 = 8,
     HepsiBurada = 9,
+    Hepsiburada = HepsiBurada,
     Pazarama = 10,
     CicekSepeti = 11,
     Ticimax = 14,
-    Netsis = 16
+    Netsis = 16,
+    Pririmex = 17
 }

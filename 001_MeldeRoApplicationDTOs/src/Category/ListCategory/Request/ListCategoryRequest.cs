@@ -1,0 +1,9 @@
+namespace MeldeRo.Application.DTOs.Category.ListCategory.Request
+{
+    /// <summary>
+    /// Carries no filter, so a list call with it has nothing to narrow the result by.
+    /// </summary>
+    public class ListCategoryRequest
+    {
+    }
+}

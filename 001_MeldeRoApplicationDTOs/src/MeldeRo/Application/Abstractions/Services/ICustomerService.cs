@@ -1,0 +1,6 @@
+namespace MeldeRo.Application.Abstractions.Services;
+
+public interface ICustomerService
+{
+    Task UpdateSyncStatusAsync(int customerId, string erpCode, CancellationToken cancellationToken = default);
+}

@@ -1,0 +1,6 @@
+namespace MeldeRo.Application.Abstractions.Services;
+
+public interface IProductVariantBarcodeService
+{
+
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Abstractions.Services;
+
+public interface IStorageService
+{
+}

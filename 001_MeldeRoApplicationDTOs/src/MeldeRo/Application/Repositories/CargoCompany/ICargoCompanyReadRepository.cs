@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.CargoCompany;
+
+public interface ICargoCompanyReadRepository : IReadRepository<Domain.Entities.CargoCompany>
+{
+}

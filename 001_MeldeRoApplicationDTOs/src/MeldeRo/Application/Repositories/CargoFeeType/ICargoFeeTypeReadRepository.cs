@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.CargoFeeType;
+
+public interface ICargoFeeTypeReadRepository : IReadRepository<Domain.Entities.CargoFeeType>
+{
+}

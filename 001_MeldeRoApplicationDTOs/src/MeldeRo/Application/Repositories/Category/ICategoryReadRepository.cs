@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Category;
+
+public interface ICategoryReadRepository : IReadRepository<Domain.Entities.Category>
+{
+}

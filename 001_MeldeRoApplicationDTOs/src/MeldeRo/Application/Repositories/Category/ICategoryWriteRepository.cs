@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Category;
+
+public interface ICategoryWriteRepository : IWriteRepository<Domain.Entities.Category>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.City;
+
+public interface ICityReadRepository : IReadRepository<Domain.Entities.City>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.City;
+
+public interface ICityWriteRepository : IWriteRepository<Domain.Entities.City>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Country;
+
+public interface ICountryReadRepository : IReadRepository<Domain.Entities.Country>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.CurrencyType;
+
+public interface ICurrencyTypeReadRepository : IReadRepository<Domain.Entities.CurrencyType>
+{
+}

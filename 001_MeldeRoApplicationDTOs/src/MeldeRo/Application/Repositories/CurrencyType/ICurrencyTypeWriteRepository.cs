@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.CurrencyType;
+
+public interface ICurrencyTypeWriteRepository : IWriteRepository<Domain.Entities.CurrencyType>
+{
+}

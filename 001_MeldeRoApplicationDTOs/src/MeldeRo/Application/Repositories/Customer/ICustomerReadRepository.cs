@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Customer;
+
+public interface ICustomerReadRepository : IReadRepository<Domain.Entities.Customer>
+{
+}

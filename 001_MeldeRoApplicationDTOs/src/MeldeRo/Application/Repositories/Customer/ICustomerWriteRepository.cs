@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Customer;
+
+public interface ICustomerWriteRepository : IWriteRepository<Domain.Entities.Customer>
+{
+}

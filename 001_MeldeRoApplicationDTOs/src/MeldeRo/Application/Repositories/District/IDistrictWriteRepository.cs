@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.District;
+
+public interface IDistrictWriteRepository : IWriteRepository<Domain.Entities.District>
+{
+}

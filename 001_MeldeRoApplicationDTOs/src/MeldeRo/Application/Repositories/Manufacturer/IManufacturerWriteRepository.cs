@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Manufacturer;
+
+public interface IManufacturerWriteRepository : IWriteRepository<Domain.Entities.Manufacturer>
+{
+}

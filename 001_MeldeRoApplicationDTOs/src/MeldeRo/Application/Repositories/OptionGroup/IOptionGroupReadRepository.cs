@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.OptionGroup;
+
+public interface IOptionGroupReadRepository : IReadRepository<Domain.Entities.OptionGroup>
+{
+}

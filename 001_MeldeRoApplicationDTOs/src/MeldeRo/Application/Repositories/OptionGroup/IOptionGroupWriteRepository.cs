@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.OptionGroup;
+
+public interface IOptionGroupWriteRepository : IWriteRepository<Domain.Entities.OptionGroup>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.OptionValue;
+
+public interface IOptionValueWriteRepository : IWriteRepository<Domain.Entities.OptionValue>
+{
+}

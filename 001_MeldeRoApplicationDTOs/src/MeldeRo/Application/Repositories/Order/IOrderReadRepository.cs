@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Order;
+
+public interface IOrderReadRepository : IReadRepository<Domain.Entities.Order>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Order;
+
+public interface IOrderWriteRepository : IWriteRepository<Domain.Entities.Order>
+{
+}

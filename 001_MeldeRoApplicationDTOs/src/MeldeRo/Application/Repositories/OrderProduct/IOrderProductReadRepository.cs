@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.OrderProduct;
+
+public interface IOrderProductReadRepository : IReadRepository<Domain.Entities.OrderProduct>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.OrderProduct;
+
+public interface IOrderProductWriteRepository : IWriteRepository<Domain.Entities.OrderProduct>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.OrderStatus;
+
+public interface IOrderStatusReadRepository : IReadRepository<Domain.Entities.OrderStatus>
+{
+}

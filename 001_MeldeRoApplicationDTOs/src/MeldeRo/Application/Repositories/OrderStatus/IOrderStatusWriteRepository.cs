@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.OrderStatus;
+
+public interface IOrderStatusWriteRepository : IWriteRepository<Domain.Entities.OrderStatus>
+{
+}

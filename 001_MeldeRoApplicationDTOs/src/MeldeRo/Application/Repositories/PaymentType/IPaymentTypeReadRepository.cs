@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.PaymentType;
+
+public interface IPaymentTypeReadRepository : IReadRepository<Domain.Entities.PaymentType>
+{
+}

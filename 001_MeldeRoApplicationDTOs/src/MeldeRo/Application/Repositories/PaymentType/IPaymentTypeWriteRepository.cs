@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.PaymentType;
+
+public interface IPaymentTypeWriteRepository : IWriteRepository<Domain.Entities.PaymentType>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Product;
+
+public interface IProductReadRepository : IReadRepository<Domain.Entities.Product>
+{
+}

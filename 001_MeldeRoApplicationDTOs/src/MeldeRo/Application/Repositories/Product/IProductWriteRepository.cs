@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Product;
+
+public interface IProductWriteRepository : IWriteRepository<Domain.Entities.Product>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.ProductImage;
+
+public interface IProductImageReadRepository : IReadRepository<Domain.Entities.ProductImage>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.ProductImage;
+
+public interface IProductImageWriteRepository : IWriteRepository<Domain.Entities.ProductImage>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.ProductVariant;
+
+public interface IProductVariantReadRepository : IReadRepository<Domain.Entities.ProductVariant>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.ProductVariant;
+
+public interface IProductVariantWriteRepository : IWriteRepository<Domain.Entities.ProductVariant>
+{
+}

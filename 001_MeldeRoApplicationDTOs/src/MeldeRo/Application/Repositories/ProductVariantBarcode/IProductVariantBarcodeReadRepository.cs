@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.ProductVariantBarcode;
+
+public interface IProductVariantBarcodeReadRepository : IReadRepository<Domain.Entities.ProductVariantBarcode>
+{
+}

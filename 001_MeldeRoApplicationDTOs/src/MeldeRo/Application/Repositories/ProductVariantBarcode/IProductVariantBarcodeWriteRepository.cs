@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.ProductVariantBarcode;
+
+public interface IProductVariantBarcodeWriteRepository : IWriteRepository<Domain.Entities.ProductVariantBarcode>
+{
+}

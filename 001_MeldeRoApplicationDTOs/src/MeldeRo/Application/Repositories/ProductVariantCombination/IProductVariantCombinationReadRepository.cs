@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.ProductVariantCombination;
+
+public interface IProductVariantCombinationReadRepository : IReadRepository<Domain.Entities.ProductVariantCombination>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.ProductVariantCombination;
+
+public interface IProductVariantCombinationWriteRepository : IWriteRepository<Domain.Entities.ProductVariantCombination>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Source;
+
+public interface ISourceReadRepository : IReadRepository<Domain.Entities.Source>
+{
+}

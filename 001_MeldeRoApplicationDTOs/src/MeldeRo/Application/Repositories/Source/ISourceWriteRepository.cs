@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Source;
+
+public interface ISourceWriteRepository : IWriteRepository<Domain.Entities.Source>
+{
+}

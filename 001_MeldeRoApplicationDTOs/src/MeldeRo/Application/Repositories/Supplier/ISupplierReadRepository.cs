@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Supplier;
+
+public interface ISupplierReadRepository : IReadRepository<Domain.Entities.Supplier>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Supplier;
+
+public interface ISupplierWriteRepository : IWriteRepository<Domain.Entities.Supplier>
+{
+}

@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Tax;
+
+public interface ITaxReadRepository : IReadRepository<Domain.Entities.Tax>
+{
+}

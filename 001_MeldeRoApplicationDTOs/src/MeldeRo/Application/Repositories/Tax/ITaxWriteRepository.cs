@@ -1,0 +1,5 @@
+namespace MeldeRo.Application.Repositories.Tax;
+
+public interface ITaxWriteRepository : IWriteRepository<Domain.Entities.Tax>
+{
+}
