@@ -8,7 +8,6 @@ using MeldeRo.Application.DTOs.NebimV3.Connect.Response;
 using MeldeRo.Application.DTOs.NebimV3.ReadNebimV3.Request;
 using MeldeRo.Application.DTOs.NebimV3.ReadNebimV3.Response;
 using MeldeRo.Application.DTOs.Order.UpdateOrderErpCode.Request;
-using MeldeRo.Application.DTOs.Product.UpdateProductErpCode.Request;
 using MeldeRo.Application.Helpers;
 using MeldeRo.Domain.Entities;
 using System;
@@ -249,28 +248,28 @@ namespace MeldeRo.Infrastructure.Vendor.Erp.NebimV3
                                 }
                             };
 
-                            var response = await _restApiHelper.PostAsync<ErpCustomerResponse>(_httpClient, new RestApiRequest
+                            var customerResponse = await _restApiHelper.PostAsync<ErpCustomerResponse>(_httpClient, new RestApiRequest
                             {
                                 Endpoint = $"/(S({sessionId}))/IntegratorService/POST",
                                 Body = erpCustomer
                             }, cancellationToken);
 
-                            if (response.IsSuccess && response.Data is not null)
+                            if (customerResponse.IsSuccess && customerResponse.Data is not null)
                             {
                                 // The new ERP code is stored both locally and on the store
                                 // platform. It is then used as the customer code for the order
                                 // below.
-                                await _customerService.UpdateSyncStatusAsync(order.Customer.Id, response.Data.CurrAccCode, cancellationToken);
+                                await _customerService.UpdateSyncStatusAsync(order.Customer.Id, customerResponse.Data.CurrAccCode, cancellationToken);
 
                                 await _dordaviaClient.UpdateCustomerErpCodeAsync(new UpdateCustomerErpCodeRequest
                                 {
                                     Id = order.Customer.DordaViaId,
-                                    ErpCode = response.Data.CurrAccCode
+                                    ErpCode = customerResponse.Data.CurrAccCode
                                 }, cancellationToken);
 
-                                customerErpCode = response.Data.CurrAccCode;
+                                customerErpCode = customerResponse.Data.CurrAccCode;
 
-                                _logger.LogInformation("müşteri ERP'ye gonderildi. müşteri Id: {OrderId}, ErpCode: {ErpCode}", order.Customer.Id, response.Data.CurrAccCode);
+                                _logger.LogInformation("müşteri ERP'ye gonderildi. müşteri Id: {OrderId}, ErpCode: {ErpCode}", order.Customer.Id, customerResponse.Data.CurrAccCode);
                             }
                             else
                             {

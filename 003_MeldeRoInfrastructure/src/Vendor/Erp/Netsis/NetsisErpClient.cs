@@ -476,7 +476,7 @@ public class NetsisErpClient : IErpClient
                 // either way.
                 if (orderResponse.IsSuccess && (orderResponse.Data?.IsSuccessful ?? false))
                 {
-                    await _orderService.UpdateSyncStatusAsync(order.Id, order.SourceOrderId, cancellationToken);
+                    await _orderService.UpdateSyncStatusAsync(order.Id, yeniFatirsNo, cancellationToken);
 
                     var updateRequest = new UpdateOrderErpCodeRequest
                     {
@@ -485,7 +485,7 @@ public class NetsisErpClient : IErpClient
                     };
                     var updateErpCodeResponse = await _dordaviaClient.UpdateOrderErpCodeAsync(updateRequest, cancellationToken);
 
-                    _logger.LogInformation("Siparis ERP'ye gonderildi. OrderId: {OrderId}, FatIrsNo: {No}", order.Id, order.SourceOrderId);
+                    _logger.LogInformation("Siparis ERP'ye gonderildi. OrderId: {OrderId}, FatIrsNo: {No}", order.Id, yeniFatirsNo);
                 }
                 else
                 {
