@@ -263,6 +263,7 @@ public class NetsisErpClient : IErpClient
                 if (response.IsSuccess && (response.Data?.IsSuccessful ?? false) && response.Data.Data?.Count > 0)
                 {
                     cariKodu = response.Data.Data[0].CurrAccCode;
+                    await _customerService.UpdateSyncStatusAsync(order.Customer.Id, cariKodu, cancellationToken);
 
                     // Keeps the sales platform's customer record in step with the account found in
                     // the ERP.
