@@ -13,12 +13,7 @@ public abstract class ImportedStoreTestBase : SyncTestBase
 {
     protected async Task ImportStoreAsync()
     {
-        await Get<ISourceService>().ImportAsync();
-        await Get<ITaxService>().ImportAsync();
-        await Get<ICurrencyTypeService>().ImportAsync();
-        await Get<IOrderStatusService>().ImportAsync();
-        await Get<IPaymentTypeService>().ImportAsync();
-        await Get<ICargoFeeTypeService>().ImportAsync();
+        await ImportLookupsAsync();
         await Get<ICountryService>().ImportAsync();
         await Get<ICategoryService>().ImportAsync();
         await Get<IManufacturerService>().ImportAsync();
@@ -26,6 +21,17 @@ public abstract class ImportedStoreTestBase : SyncTestBase
         await Get<IOptionGroupService>().ImportAsync();
         await Get<IProductService>().ImportAsync();
         NewScope();
+    }
+
+    /// <summary>The six store lookup lists, in the worker's order.</summary>
+    protected async Task ImportLookupsAsync()
+    {
+        await Get<ISourceService>().ImportAsync();
+        await Get<ITaxService>().ImportAsync();
+        await Get<ICurrencyTypeService>().ImportAsync();
+        await Get<IOrderStatusService>().ImportAsync();
+        await Get<IPaymentTypeService>().ImportAsync();
+        await Get<ICargoFeeTypeService>().ImportAsync();
     }
 
     protected async Task ImportOrdersAsync(SyncOrderSource source = SyncOrderSource.Netsis)

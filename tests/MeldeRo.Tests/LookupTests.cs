@@ -4,12 +4,12 @@ using MeldeRo.Application.Abstractions.Services;
 
 namespace MeldeRo.Tests;
 
-public class LookupTests : SyncTestBase
+public class LookupTests : ImportedStoreTestBase
 {
     [Fact]
     public async Task LookupListsAreImportedFromTheStore()
     {
-        await ImportLookups();
+        await ImportLookupsAsync();
 
         NewScope();
         Assert.Equal([1, 3, 4, 8, 9, 10, 16], await Db.Sources.Select(x => x.DordaViaId).OrderBy(x => x).ToListAsync());
@@ -42,7 +42,7 @@ public class LookupTests : SyncTestBase
     [Fact]
     public async Task ImportRunTwiceUpdatesByStoreIdWithoutDuplicates()
     {
-        await ImportLookups();
+        await ImportLookupsAsync();
         await Get<ICountryService>().ImportAsync();
         NewScope();
         var taxLocalId = (await Db.Taxes.SingleAsync(x => x.DordaViaId == 3)).Id;
@@ -57,7 +57,7 @@ public class LookupTests : SyncTestBase
             Row("districts", 5)["cityId"] = 6; // moved from İzmir to Ankara
             Stubs.Store["taxes"]!.AsArray().Add(new JsonObject { ["id"] = 77, ["name"] = "KDV %0", ["rate"] = 0 });
         }
-        await ImportLookups();
+        await ImportLookupsAsync();
         await Get<ICountryService>().ImportAsync();
 
         NewScope();
@@ -79,27 +79,17 @@ public class LookupTests : SyncTestBase
     [Fact]
     public async Task UnreadableStoreLeavesTheDataUntouched()
     {
-        await ImportLookups();
+        await ImportLookupsAsync();
         await Get<ICountryService>().ImportAsync();
         NewScope();
         var before = await Snapshot();
 
         await Stubs.StopAsync();
-        await ImportLookups();
+        await ImportLookupsAsync();
         await Get<ICountryService>().ImportAsync();
 
         NewScope();
         Assert.Equal(before, await Snapshot());
-    }
-
-    private async Task ImportLookups()
-    {
-        await Get<ISourceService>().ImportAsync();
-        await Get<ITaxService>().ImportAsync();
-        await Get<ICurrencyTypeService>().ImportAsync();
-        await Get<IOrderStatusService>().ImportAsync();
-        await Get<IPaymentTypeService>().ImportAsync();
-        await Get<ICargoFeeTypeService>().ImportAsync();
     }
 
     private async Task<string> Snapshot() => string.Join("|",
