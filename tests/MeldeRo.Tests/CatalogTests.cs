@@ -159,6 +159,76 @@ public class CatalogTests : SyncTestBase
         Assert.Equal([1, null], new[] { rows[marmara1.Id].DordaViaId, rows[marmara2.Id].DordaViaId }.OrderByDescending(x => x));
     }
 
+    [Fact]
+    public async Task ExportUpdatesRowsLinkedAlreadyInsteadOfCreatingThemAgain()
+    {
+        await ImportCatalog();
+        // Linked rows renamed here and marked dirty: categories 1 and its child 2, and row 1 of each other kind.
+        await Db.Categories.Where(x => x.DordaViaId <= 2).ExecuteUpdateAsync(s => s.SetProperty(x => x.Name, x => x.Name + " Yeni").SetProperty(x => x.IsDirty, true));
+        await Db.Manufacturers.Where(x => x.DordaViaId == 1).ExecuteUpdateAsync(s => s.SetProperty(x => x.Name, x => x.Name + " Yeni").SetProperty(x => x.IsDirty, true));
+        await Db.Suppliers.Where(x => x.DordaViaId == 1).ExecuteUpdateAsync(s => s.SetProperty(x => x.Name, x => x.Name + " Yeni").SetProperty(x => x.IsDirty, true));
+        await Db.OptionGroups.Where(x => x.DordaViaId == 1).ExecuteUpdateAsync(s => s.SetProperty(x => x.Name, x => x.Name + " Yeni").SetProperty(x => x.IsDirty, true));
+        await Db.OptionValues.Where(x => x.DordaViaId == 1).ExecuteUpdateAsync(s => s.SetProperty(x => x.Name, x => x.Name + " Yeni").SetProperty(x => x.IsDirty, true));
+        string[] tables = ["categories", "manufacturers", "suppliers", "optionGroups", "optionValues"];
+        var counts = tables.Select(t => StoreRows(t).Count).ToList();
+        NewScope();
+
+        await Get<ICategoryService>().ExportAsync();
+        await Get<IManufacturerService>().ExportAsync();
+        await Get<ISupplierService>().ExportAsync();
+        await Get<IOptionGroupService>().ExportAsync();
+
+        NewScope();
+        Assert.Equal(counts, tables.Select(t => StoreRows(t).Count));
+        Assert.All(tables, t => Assert.EndsWith(" Yeni", (string?)StoreRow(t, r => (int)r["id"]! == 1)["name"]));
+        Assert.Equal("Tişört Yeni", (string?)StoreRow("categories", r => (int)r["id"]! == 2)["name"]);
+        Assert.Equal(["Giyim Yeni", "Tişört Yeni"], await Db.Categories.Where(x => x.DordaViaId <= 2).OrderBy(x => x.DordaViaId).Select(x => x.Name).ToListAsync());
+        var supplier = await Db.Suppliers.SingleAsync(x => x.DordaViaId == 1);
+        Assert.Equal(("Ege Toptan Yeni", false), (supplier.Name, supplier.IsDirty));
+        Assert.Equal("Kırmızı Yeni", (await Db.OptionValues.SingleAsync(x => x.DordaViaId == 1)).Name);
+    }
+
+    [Fact]
+    public async Task SyncLinksNoStoreRowThatIsLinkedAlreadyToASecondLocalRow()
+    {
+        var source = await ImportCatalog();
+        var giyim = await Db.Categories.SingleAsync(x => x.DordaViaId == 1);
+        var renk = await Db.OptionGroups.SingleAsync(x => x.DordaViaId == 1);
+        // Unlinked copies of linked rows, by name.
+        await Add(new Category { Name = "Giyim", SourceId = source });
+        await Add(new Category { Name = "Tişört", ParentId = giyim.Id, SourceId = source });
+        await Add(new Manufacturer { Name = "Marmara Tekstil", SourceId = source });
+        await Add(new Supplier { Name = "Ege Toptan", SourceId = source });
+        await Add(new OptionGroup { Name = "Renk", SourceId = source });
+        await Add(new OptionValue { Name = "Kırmızı", OptionGroupId = renk.Id, SourceId = source });
+
+        await Get<ICategoryService>().SyncAsync();
+        await Get<IManufacturerService>().SyncAsync();
+        await Get<ISupplierService>().SyncAsync();
+        await Get<IOptionGroupService>().SyncAsync();
+
+        NewScope();
+        Assert.Equal((5, 2, 2), (await Db.Categories.CountAsync(x => x.DordaViaId != null),
+            await Db.Manufacturers.CountAsync(x => x.DordaViaId != null), await Db.Suppliers.CountAsync(x => x.DordaViaId != null)));
+        Assert.Equal((2, 5), (await Db.OptionGroups.CountAsync(x => x.DordaViaId != null), await Db.OptionValues.CountAsync(x => x.DordaViaId != null)));
+    }
+
+    private async Task<int> ImportCatalog()
+    {
+        var source = await ImportSources();
+        await Get<ICategoryService>().ImportAsync();
+        await Get<IManufacturerService>().ImportAsync();
+        await Get<ISupplierService>().ImportAsync();
+        await Get<IOptionGroupService>().ImportAsync();
+        return source;
+    }
+
+    private List<JsonObject> StoreRows(string table)
+    {
+        lock (Stubs.Gate)
+            return Stubs.Store[table]!.AsArray().OfType<JsonObject>().ToList();
+    }
+
     private async Task<int> ImportSources()
     {
         await Get<ISourceService>().ImportAsync();

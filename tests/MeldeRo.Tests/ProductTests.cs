@@ -47,6 +47,33 @@ public class ProductTests : SyncTestBase
     }
 
     [Fact]
+    public async Task SyncLinksNoStoreRowThatIsLinkedAlreadyToASecondLocalRow()
+    {
+        await ImportCatalog();
+        await Get<IProductService>().ImportAsync();
+        NewScope();
+        // Unlinked copies of linked rows: the product's model, variant 2's barcode, combination 1, the cover's file name.
+        await NewProduct("TS-100");
+        var linked = await Db.Products.SingleAsync(x => x.DordaViaId == 1);
+        Db.ProductVariants.Add(new ProductVariant { ProductId = linked.Id, SourceId = linked.SourceId, Barcode = "8690000000028", IsActive = true });
+        Db.ProductVariantCombinations.Add(new ProductVariantCombination
+        {
+            ProductVariantId = (await Db.ProductVariants.SingleAsync(x => x.DordaViaId == 1)).Id,
+            OptionValueId = (await Db.OptionValues.SingleAsync(x => x.DordaViaId == 1)).Id,
+        });
+        Db.ProductImages.Add(new ProductImage { ProductId = linked.Id, FileName = "", FilePath = "", LocaleFileName = "TS-100.png", LocaleFileSize = 1 });
+        await Db.SaveChangesAsync();
+
+        await Get<IProductService>().SyncAsync();
+
+        NewScope();
+        Assert.Equal([1, 2], await Db.Products.Where(x => x.DordaViaId != null).Select(x => x.DordaViaId!.Value).OrderBy(x => x).ToListAsync());
+        Assert.Equal(3, await Db.ProductVariants.CountAsync(x => x.DordaViaId != null));
+        Assert.Equal(5, await Db.ProductVariantCombinations.CountAsync(x => x.DordaViaId != null));
+        Assert.Equal(1, await Db.ProductImages.CountAsync(x => x.DordaViaId != null));
+    }
+
+    [Fact]
     public async Task ExportSendsANewProductAndTakesBackTheStoreIds()
     {
         await ImportCatalog();

@@ -7,9 +7,12 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using MeldeRo.Application.Abstractions.Services;
 using MeldeRo.Application.Abstractions.Vendor.DordaVia;
+using MeldeRo.Application.DTOs;
 using MeldeRo.Application.DTOs.Category.ListCategory.Request;
 using MeldeRo.Application.DTOs.Category.ListCategory.Response;
 using MeldeRo.Application.DTOs.Category.CreateCategory.Request;
+using MeldeRo.Application.DTOs.Category.CreateCategory.Response;
+using MeldeRo.Application.DTOs.Category.UpdateCategory.Request;
 using MeldeRo.Application.Repositories.Category;
 using MeldeRo.Application.Repositories.Source;
 using MeldeRo.Application.Repositories;
@@ -194,7 +197,8 @@ namespace MeldeRo.Persistence.Services
                 // Pass 1: Top-level kategorileri sync et
                 foreach (var item in response.Data.Where(x => !x.ParentId.HasValue))
                 {
-                    if (!unsyncedTopLevel.TryGetValue(item.Name, out var local))
+                    // A remote category already linked to a local row is not linked to a second one.
+                    if (categoryByDordaViaId.ContainsKey(item.Id) || !unsyncedTopLevel.TryGetValue(item.Name, out var local))
                         continue;
 
                     local.DordaViaId = item.Id;
@@ -221,7 +225,7 @@ namespace MeldeRo.Persistence.Services
                     var local = unsyncedChildren.FirstOrDefault(x =>
                         x.ParentId == localParent.Id && x.Name == item.Name);
 
-                    if (local == null)
+                    if (local == null || categoryByDordaViaId.ContainsKey(item.Id))
                         continue;
 
                     local.DordaViaId = item.Id;
@@ -272,7 +276,10 @@ namespace MeldeRo.Persistence.Services
                     if (!sourceMap.TryGetValue(category.SourceId, out var source))
                         continue;
 
-                    var response = await _dordaViaClient.CreateCategoryAsync(
+                    // A category already linked is updated under its remote id, so no second
+                    // remote category is made; the reply then stands for that same id.
+                    var response = category.DordaViaId is not int linkedId
+                        ? await _dordaViaClient.CreateCategoryAsync(
                         new CreateCategoryRequest
                         {
                             Name = category.Name,
@@ -281,7 +288,15 @@ namespace MeldeRo.Persistence.Services
                             ErpId = category.ErpId,
                             ErpName = category.ErpName
                         },
-                        cancellationToken);
+                        cancellationToken)
+                        : new ApiResponse<CreateCategoryResponse>
+                        {
+                            Success = (await _dordaViaClient.UpdateCategoryAsync(new UpdateCategoryRequest
+                            {
+                                Id = linkedId, Name = category.Name, ParentId = null, SourceId = source.DordaViaId, ErpId = category.ErpId, ErpName = category.ErpName
+                            }, cancellationToken)).Success,
+                            Data = new CreateCategoryResponse { Id = linkedId }
+                        };
 
                     if (response.Success && response.Data != null)
                     {
@@ -324,7 +339,10 @@ namespace MeldeRo.Persistence.Services
                         continue;
                     }
 
-                    var response = await _dordaViaClient.CreateCategoryAsync(
+                    // A category already linked is updated under its remote id, so no second
+                    // remote category is made; the reply then stands for that same id.
+                    var response = category.DordaViaId is not int linkedId
+                        ? await _dordaViaClient.CreateCategoryAsync(
                         new CreateCategoryRequest
                         {
                             Name = category.Name,
@@ -333,7 +351,15 @@ namespace MeldeRo.Persistence.Services
                             ErpId = category.ErpId,
                             ErpName = category.ErpName
                         },
-                        cancellationToken);
+                        cancellationToken)
+                        : new ApiResponse<CreateCategoryResponse>
+                        {
+                            Success = (await _dordaViaClient.UpdateCategoryAsync(new UpdateCategoryRequest
+                            {
+                                Id = linkedId, Name = category.Name, ParentId = parentCategory.DordaViaId, SourceId = source.DordaViaId, ErpId = category.ErpId, ErpName = category.ErpName
+                            }, cancellationToken)).Success,
+                            Data = new CreateCategoryResponse { Id = linkedId }
+                        };
 
                     if (response.Success && response.Data != null)
                     {

@@ -2,8 +2,11 @@ using Microsoft.Extensions.Logging;
 using Microsoft.EntityFrameworkCore;
 using MeldeRo.Application.Abstractions.Services;
 using MeldeRo.Application.Abstractions.Vendor.DordaVia;
+using MeldeRo.Application.DTOs;
 using MeldeRo.Application.DTOs.Manufacturer.CreateManufacturer.Request;
+using MeldeRo.Application.DTOs.Manufacturer.CreateManufacturer.Response;
 using MeldeRo.Application.DTOs.Manufacturer.ListManufacturer.Request;
+using MeldeRo.Application.DTOs.Manufacturer.UpdateManufacturer.Request;
 using MeldeRo.Application.Repositories;
 using MeldeRo.Application.Repositories.Manufacturer;
 using MeldeRo.Application.Repositories.Source;
@@ -184,9 +187,15 @@ namespace MeldeRo.Persistence.Services
                     .GroupBy(x => x.Name)
                     .ToDictionary(g => g.Key, g => g.First());
 
+                // A remote item already linked to a local record is not linked to a second one.
+                var linkedIds = await _manufacturerReadRepository
+                    .GetWhere(x => x.DordaViaId != null)
+                    .Select(x => x.DordaViaId!.Value)
+                    .ToListAsync(cancellationToken);
+
                 foreach (var remote in response.Data)
                 {
-                    if (manufacturerByName.TryGetValue(remote.Name, out var local))
+                    if (!linkedIds.Contains(remote.Id) && manufacturerByName.TryGetValue(remote.Name, out var local))
                     {
                         local.DordaViaId = remote.Id;
                         _manufacturerWriteRepository.Update(local);
@@ -254,11 +263,20 @@ namespace MeldeRo.Persistence.Services
                         ErpName = item.ErpName
                     };
 
-                    // Dirty records that are already linked are sent through the same create call.
-                    // The Id returned by the platform then replaces the stored DordaViaId.
-                    var response = await _dordaViaClient.CreateManufacturerAsync(
-                        request,
-                        cancellationToken);
+                    // Dirty records that are already linked are updated under their remote id, so
+                    // no second remote manufacturer is made; the reply then stands for that same id.
+                    var response = item.DordaViaId is not int linkedId
+                        ? await _dordaViaClient.CreateManufacturerAsync(
+                            request,
+                            cancellationToken)
+                        : new ApiResponse<CreateManufacturerResponse>
+                        {
+                            Success = (await _dordaViaClient.UpdateManufacturerAsync(new UpdateManufacturerRequest
+                            {
+                                Id = linkedId, Name = request.Name, SourceId = request.SourceId, ErpId = request.ErpId, ErpName = request.ErpName
+                            }, cancellationToken)).Success,
+                            Data = new CreateManufacturerResponse { Id = linkedId }
+                        };
 
                     if (response.Success &&
                         response.Data != null)

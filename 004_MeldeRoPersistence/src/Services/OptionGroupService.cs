@@ -4,8 +4,12 @@ using MeldeRo.Application.Abstractions.Services;
 using MeldeRo.Application.Abstractions.Vendor.DordaVia;
 using MeldeRo.Application.DTOs;
 using MeldeRo.Application.DTOs.Option.CreateOptionGroup.Request;
+using MeldeRo.Application.DTOs.Option.CreateOptionGroup.Response;
 using MeldeRo.Application.DTOs.Option.CreateOptionValue.Request;
+using MeldeRo.Application.DTOs.Option.CreateOptionValue.Response;
 using MeldeRo.Application.DTOs.Option.ListOptionGroup.Request;
+using MeldeRo.Application.DTOs.Option.UpdateOptionGroup.Request;
+using MeldeRo.Application.DTOs.Option.UpdateOptionValue.Request;
 using MeldeRo.Application.Repositories;
 using MeldeRo.Application.Repositories.OptionGroup;
 using MeldeRo.Application.Repositories.OptionValue;
@@ -234,7 +238,8 @@ public class OptionGroupService : IOptionGroupService
                 // Sync option group
                 OptionGroup? groupForValues = null;
 
-                if (unsyncedGroupByName.TryGetValue(item.Name, out var localGroup))
+                // A remote group already linked to a local group is not linked to a second one.
+                if (!groupByDordaViaId.ContainsKey(item.Id) && unsyncedGroupByName.TryGetValue(item.Name, out var localGroup))
                 {
                     localGroup.DordaViaId = item.Id;
                     _optionGroupWriteRepository.Update(localGroup);
@@ -266,7 +271,7 @@ public class OptionGroupService : IOptionGroupService
                             x => x.OptionGroupId == groupForValues.Id &&
                                  x.Name == valueItem.Name);
 
-                        if (localValue != null)
+                        if (localValue != null && !localValues.Any(x => x.DordaViaId == valueItem.Id))
                         {
                             localValue.DordaViaId = valueItem.Id;
                             _optionValueWriteRepository.Update(localValue);
@@ -321,9 +326,10 @@ public class OptionGroupService : IOptionGroupService
                 if (!sourceMap.TryGetValue(item.SourceId, out var source))
                     continue;
 
-                // Dirty groups that already have a remote id are also sent through the create
-                // call, not a separate update call.
-                var response = await _dordaViaClient.CreateOptionGroupAsync(
+                // Dirty groups that already have a remote id are updated under it, so no second
+                // remote group is made; the reply then stands for that same id.
+                var response = item.DordaViaId is not int linkedId
+                    ? await _dordaViaClient.CreateOptionGroupAsync(
                     new CreateOptionGroupRequest
                     {
                         Name = item.Name,
@@ -331,7 +337,15 @@ public class OptionGroupService : IOptionGroupService
                         SourceId = source.DordaViaId,
                         ErpId = item.ErpId,
                         ErpName = item.ErpName
-                    }, cancellationToken);
+                    }, cancellationToken)
+                    : new ApiResponse<CreateOptionGroupResponse>
+                    {
+                        Success = (await _dordaViaClient.UpdateOptionGroupAsync(new UpdateOptionGroupRequest
+                        {
+                            Id = linkedId, Name = item.Name, IsColor = item.IsColor, SourceId = source.DordaViaId, ErpId = item.ErpId, ErpName = item.ErpName
+                        }, cancellationToken)).Success,
+                        Data = new CreateOptionGroupResponse { Id = linkedId }
+                    };
 
                 if (response.Success && response.Data != null)
                 {
@@ -373,7 +387,10 @@ public class OptionGroupService : IOptionGroupService
                 if (!sourceMap.TryGetValue(item.SourceId, out var source))
                     continue;
 
-                var response = await _dordaViaClient.CreateOptionValueAsync(
+                // A value already linked is updated under its remote id, so no second remote
+                // value is made; the reply then stands for that same id.
+                var response = item.DordaViaId is not int linkedId
+                    ? await _dordaViaClient.CreateOptionValueAsync(
                     new CreateOptionValueRequest
                     {
                         OptionGroupId = optionGroup.DordaViaId.Value,
@@ -381,7 +398,15 @@ public class OptionGroupService : IOptionGroupService
                         SourceId = source.DordaViaId,
                         ErpId = item.ErpId,
                         ErpName = item.ErpName
-                    }, cancellationToken);
+                    }, cancellationToken)
+                    : new ApiResponse<CreateOptionValueResponse>
+                    {
+                        Success = (await _dordaViaClient.UpdateOptionValueAsync(new UpdateOptionValueRequest
+                        {
+                            Id = linkedId, OptionGroupId = optionGroup.DordaViaId.Value, Name = item.Name, SourceId = source.DordaViaId, ErpId = item.ErpId, ErpName = item.ErpName
+                        }, cancellationToken)).Success,
+                        Data = new CreateOptionValueResponse { Id = linkedId }
+                    };
 
                 if (response.Success && response.Data != null)
                 {

@@ -463,8 +463,9 @@ namespace MeldeRo.Persistence.Services
                 {
                     Product? localProduct = null;
 
-                    // 1. Model Sync
-                    if (!string.IsNullOrWhiteSpace(item.Model) && unsyncedProductByModel.TryGetValue(item.Model, out var foundProduct))
+                    // 1. Model Sync; a store product already linked to a local product is not
+                    // linked to a second one.
+                    if (!string.IsNullOrWhiteSpace(item.Model) && !productByDordaViaId.ContainsKey(item.Id) && unsyncedProductByModel.TryGetValue(item.Model, out var foundProduct))
                     {
                         // Removing the matched product from the candidates stops a second store
                         // product with the same model from claiming it.
@@ -505,7 +506,7 @@ namespace MeldeRo.Persistence.Services
                                 localVariant = unsyncedVariants.FirstOrDefault(x => x.ProductId == localProduct.Id && x.StockCode == variantItem.StockCode);
                             }
 
-                            if (localVariant != null)
+                            if (localVariant != null && !variantByDordaViaId.ContainsKey(variantItem.Id))
                             {
                                 localVariant.DordaViaId = variantItem.Id;
                                 _productVariantWriteRepository.Update(localVariant);
@@ -534,7 +535,7 @@ namespace MeldeRo.Persistence.Services
                                         // value's local id. Option values unknown locally are
                                         // skipped.
                                         var localCombination = unsyncedCombinations.FirstOrDefault(x => x.ProductVariantId == localVariant.Id && x.OptionValueId == optionValue.Id);
-                                        if (localCombination != null)
+                                        if (localCombination != null && !productVariantCombinationList.Any(x => x.DordaViaId == combinationItem.CombinationId))
                                         {
                                             localCombination.DordaViaId = combinationItem.CombinationId;
                                             _productVariantCombinationWriteRepository.Update(localCombination);
@@ -553,6 +554,10 @@ namespace MeldeRo.Persistence.Services
                     {
                         foreach (var imageItem in item.ProductImages)
                         {
+                            // A store image already linked to a local image is not linked to a second one.
+                            if (productImageList.Any(x => x.DordaViaId == imageItem.Id))
+                                continue;
+
                             // The first match compares the locale name or locale size on both
                             // sides. Either one matching is enough, so two images of the same size
                             // can match each other.
@@ -1011,9 +1016,9 @@ namespace MeldeRo.Persistence.Services
                         categoryId = (await UpsertCategoryAsync(erp.Category1Code, erp.Category1Text, null, sourceId, allCategories))?.Id;
                     if (!string.IsNullOrWhiteSpace(erp.Category2Text) && categoryId != null)
                         categoryId = (await UpsertCategoryAsync(erp.Category2Code, erp.Category2Text, categoryId, sourceId, allCategories))?.Id;
-                    if (!string.IsNullOrWhiteSpace(erp.Category3Text) && categoryId != null)
+                    if (!string.IsNullOrWhiteSpace(erp.Category3Text) && !string.IsNullOrWhiteSpace(erp.Category2Text) && categoryId != null)
                         categoryId = (await UpsertCategoryAsync(erp.Category3Code, erp.Category3Text, categoryId, sourceId, allCategories))?.Id;
-                    if (!string.IsNullOrWhiteSpace(erp.Category4Text) && categoryId != null)
+                    if (!string.IsNullOrWhiteSpace(erp.Category4Text) && !string.IsNullOrWhiteSpace(erp.Category3Text) && !string.IsNullOrWhiteSpace(erp.Category2Text) && categoryId != null)
                     {
                         var ct4 = await UpsertCategoryAsync(erp.Category4Code, erp.Category4Text, categoryId, sourceId, allCategories);
                         categoryId = ct4?.Id;

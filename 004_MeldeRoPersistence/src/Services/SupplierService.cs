@@ -2,8 +2,11 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using MeldeRo.Application.Abstractions.Services;
 using MeldeRo.Application.Abstractions.Vendor.DordaVia;
+using MeldeRo.Application.DTOs;
 using MeldeRo.Application.DTOs.Supplier.CreateSupplier.Request;
+using MeldeRo.Application.DTOs.Supplier.CreateSupplier.Response;
 using MeldeRo.Application.DTOs.Supplier.ListSupplier.Request;
+using MeldeRo.Application.DTOs.Supplier.UpdateSupplier.Request;
 using MeldeRo.Application.Repositories;
 using MeldeRo.Application.Repositories.Source;
 using MeldeRo.Application.Repositories.Supplier;
@@ -129,10 +132,12 @@ public class SupplierService : ISupplierService
             // Name matching is exact and case-sensitive; when several local rows share a name only
             // the first is linked, and the others stay unlinked until a later run.
             var supplierByName = existingSuppliers.GroupBy(x => x.Name).ToDictionary(g => g.Key, g => g.First());
+            // A remote supplier already linked to a local row is not linked to a second one.
+            var linkedIds = await _supplierReadRepository.GetWhere(x => x.DordaViaId != null, false).Select(x => x.DordaViaId!.Value).ToListAsync(cancellationToken);
 
             foreach (var supplier in response.Data)
             {
-                if (supplierByName.TryGetValue(supplier.Name, out var local))
+                if (!linkedIds.Contains(supplier.Id) && supplierByName.TryGetValue(supplier.Name, out var local))
                 {
                     local.DordaViaId = supplier.Id;
                     _supplierWriteRepository.Update(local);
@@ -188,7 +193,18 @@ public class SupplierService : ISupplierService
                     ErpName = supplier.ErpName
                 };
 
-                var response = await _dordaViaClient.CreateSupplierAsync(request, cancellationToken);
+                // A supplier already linked is updated under its remote id, so no second remote
+                // supplier is made; the reply then stands for that same id.
+                var response = supplier.DordaViaId is not int linkedId
+                    ? await _dordaViaClient.CreateSupplierAsync(request, cancellationToken)
+                    : new ApiResponse<CreateSupplierResponse>
+                    {
+                        Success = (await _dordaViaClient.UpdateSupplierAsync(new UpdateSupplierRequest
+                        {
+                            Id = linkedId, Name = request.Name, SourceId = request.SourceId, ErpId = request.ErpId, ErpName = request.ErpName
+                        }, cancellationToken)).Success,
+                        Data = new CreateSupplierResponse { Id = linkedId }
+                    };
 
                 if (response.Success && response.Data != null)
                 {

@@ -1,9 +1,11 @@
+using MeldeRo.Application.DTOs.Manufacturer.CreateManufacturer.Request;
+
 namespace MeldeRo.Application.DTOs.Manufacturer.UpdateManufacturer.Request
 {
     /// <summary>
-    /// Carries only the key of the manufacturer to update.
+    /// Carries the key of the manufacturer to update and the same fields as a create.
     /// </summary>
-    public class UpdateManufacturerRequest
+    public class UpdateManufacturerRequest : CreateManufacturerRequest
     {
         public int Id { get; set; }
     }

@@ -1,9 +1,11 @@
+using MeldeRo.Application.DTOs.Option.CreateOptionValue.Request;
+
 namespace MeldeRo.Application.DTOs.Option.UpdateOptionValue.Request;
 
 /// <summary>
-/// Carries only the option value key.
+/// Carries the option value key and the same fields as a create.
 /// </summary>
-public class UpdateOptionValueRequest
+public class UpdateOptionValueRequest : CreateOptionValueRequest
 {
     public int Id { get; set; }
 }
