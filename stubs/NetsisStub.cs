@@ -62,7 +62,8 @@ internal sealed class NetsisStub(JsonObject db, JsonObject store, object gate)
 
     /// <summary>
     /// Runs the small SQL the client sends: SELECT [DISTINCT] cols|* FROM table|function(args)
-    /// [WHERE col = 'x' | col = @p | col LIKE 'x%' AND ...]; a MAX(...) select answers prefix + (max + 1).
+    /// [WHERE col = 'x' | col = @p | col LIKE 'x%' AND ...]; a MAX(...) select answers prefix + (max + 1),
+    /// or prefix + (@seed + 1) under ISNULL(..., @seed) when no row matches.
     /// </summary>
     private IResult Query(JsonObject body)
     {
@@ -104,6 +105,10 @@ internal sealed class NetsisStub(JsonObject db, JsonObject store, object gate)
             var numbers = rows.Select(r => J.Str(r[likeColumn]) ?? "")
                 .Select(v => long.TryParse(v.StartsWith(lead, StringComparison.OrdinalIgnoreCase) ? v[lead.Length..] : v, out var n) ? n : (long?)null)
                 .Where(n => n.HasValue).ToList();
+            // ISNULL(..., @seed) stands for the max when no row matches.
+            var seed = Regex.Match(cols, @"ISNULL\(.*,\s*@(\w+)\)", Ci);
+            if (numbers.Count == 0 && seed.Success)
+                numbers.Add(long.Parse(J.Str(prms.First(p => J.Eq(J.Str(p["name"])?.TrimStart('@'), seed.Groups[1].Value))["value"])!));
             result = new JsonArray(new JsonObject { [alias] = numbers.Count == 0 ? null : lead + (numbers.Max() + 1) });
         }
         else if (cols == "*")

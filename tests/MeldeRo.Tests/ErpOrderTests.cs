@@ -46,6 +46,21 @@ public class ErpOrderTests : ImportedStoreTestBase
     }
 
     [Fact]
+    public async Task Netsis_CreateOrderAsync_NumbersEachSlipInItsOrderDatesYear()
+    {
+        await ImportStoreAsync();
+        Change(() => StoreOrder(2)["sourceOrderDate"] = "2027-01-02T09:30:00");
+        await ImportOrdersAsync();
+
+        await Erp("Netsis").CreateOrderAsync();
+        NewScope();
+
+        var orders = await OrdersAsync();
+        // 2027 has no slip yet, so its sequence starts at 1.
+        Assert.Equal(("S202600000042", "S202700000001"), (orders["DV-1001"].ErpCode, orders["DV-1002"].ErpCode));
+    }
+
+    [Fact]
     public async Task NebimV3_CreateOrderAsync_ChecksOrCreatesTheCustomerAndPostsTheOrder()
     {
         await ImportStoreAsync();

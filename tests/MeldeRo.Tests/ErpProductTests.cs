@@ -18,10 +18,13 @@ public class ErpProductTests : ImportedStoreTestBase
     public async Task Netsis_PullProductsAsync_CreatesOrTakesOverProductsByModelAndVariantsByBarcode()
     {
         await ImportStoreAsync();
+        // A level 3 category under a blank level 2 is not used.
+        Change(() => Stubs.Netsis["sp_DordaViaProducts"]!.AsArray().Single(r => (string?)r!["Model"] == "KP-300")!["Category3Text"] = "Mutfak");
 
         await Erp("Netsis").PullProductsAsync();
         NewScope();
 
+        Assert.False(await Db.Categories.AnyAsync(c => c.Name == "Mutfak"));
         var products = await Db.Products.Include(p => p.Source).Include(p => p.Tax).Include(p => p.Category).ThenInclude(c => c.Parent)
             .Include(p => p.ProductVariants).ThenInclude(v => v.ProductVariantCombinations).ThenInclude(c => c.OptionValue)
             .ToDictionaryAsync(p => p.Model);

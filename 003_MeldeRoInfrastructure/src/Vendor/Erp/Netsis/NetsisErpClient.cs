@@ -383,17 +383,19 @@ public class NetsisErpClient : IErpClient
                     }
                 }
 
-                // Builds the next document number: 'S' plus the numeric tail of the current
-                // maximum, plus one. For example, "S202600000123" gives "S202600000124". This only
+                // Builds the next document number in the order date's year: 'S' plus the numeric
+                // tail of that year's maximum, plus one. For example, "S202600000123" gives
+                // "S202600000124"; a year with no number yet starts at "S202700000001". This only
                 // works while every matching number is 'S' followed by digits that fit in a
                 // BIGINT.
-                var fatIrsNoSql = $"SELECT 'S' + CAST(CAST(SUBSTRING(MAX(FATIRS_NO), 2, LEN(MAX(FATIRS_NO)) - 1) AS BIGINT) + 1 AS NVARCHAR) AS YeniFatirsNo " +
-                                  $"FROM TBLSIPAMAS WHERE FATIRS_NO LIKE 'S20260%'";
+                var fatIrsNoYear = order.SourceOrderDate.Year;
+                var fatIrsNoSql = $"SELECT 'S' + CAST(ISNULL(CAST(SUBSTRING(MAX(FATIRS_NO), 2, LEN(MAX(FATIRS_NO)) - 1) AS BIGINT), @IlkNo) + 1 AS NVARCHAR) AS YeniFatirsNo " +
+                                  $"FROM TBLSIPAMAS WHERE FATIRS_NO LIKE @Onek";
 
                 var fatIrsNoResponse = await _restApiHelper.PostAsync<NetsisQueryResponse<NetsisNextFatIrsNoResponse>>(_httpClient, new RestApiRequest
                 {
                     Endpoint = "/api/v2/Queries/",
-                    Body = new { sql = fatIrsNoSql, @params = Array.Empty<object>() },
+                    Body = new { sql = fatIrsNoSql, @params = new object[] { new { name = "@IlkNo", value = fatIrsNoYear * 100000000L }, new { name = "@Onek", value = $"S{fatIrsNoYear}0%" } } },
                     Headers = new Dictionary<string, string> { { "Authorization", $"Bearer {token}" } }
                 }, cancellationToken);
 
