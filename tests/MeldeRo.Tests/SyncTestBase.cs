@@ -27,7 +27,10 @@ public abstract class SyncTestBase : IAsyncLifetime
 
     public async Task InitializeAsync()
     {
-        Stubs = await StubServers.StartAsync(FreePort(), FreePort(), FreePort());
+        // A free port can be taken by a test running beside this one before the stand-in binds it.
+        for (var attempt = 1; Stubs is null; attempt++)
+            try { Stubs = await StubServers.StartAsync(FreePort(), FreePort(), FreePort()); }
+            catch (IOException) when (attempt < 5) { }
         Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
         {
             ["ConnectionStrings:PostgreSQL"] = $"Host=127.0.0.1;Database=meldero_test_{Guid.NewGuid():N};Username=postgres;Password=postgres",
