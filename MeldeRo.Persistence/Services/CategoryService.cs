@@ -396,8 +396,7 @@ namespace MeldeRo.Persistence.Services
             {
                 // Returns null both when no row matches and when the lookup throws; callers cannot
                 // tell these apart.
-                Category? response = await _categoryReadRepository.GetSingleAsync(predicate: x => x.Id == id);
-                return response;
+                return await _categoryReadRepository.GetSingleAsync(predicate: x => x.Id == id);
             }
             catch (Exception ex)
             {
@@ -414,8 +413,7 @@ namespace MeldeRo.Persistence.Services
             {
                 // Behaves the same way as GetById: a failed query returns null just as a missing
                 // row does.
-                Category? response = await _categoryReadRepository.GetSingleAsync(predicate: x => x.DordaViaId == dordaViaId);
-                return response;
+                return await _categoryReadRepository.GetSingleAsync(predicate: x => x.DordaViaId == dordaViaId);
             }
             catch (Exception ex)
             {

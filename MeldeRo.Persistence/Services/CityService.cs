@@ -86,9 +86,7 @@ namespace MeldeRo.Persistence.Services
             {
                 // Null means either no match or a logged exception; callers cannot tell the two
                 // apart.
-                var data = await _cityReadRepository.GetSingleAsync(x => x.Id == id);
-
-                return data;
+                return await _cityReadRepository.GetSingleAsync(x => x.Id == id);
             }
             catch (Exception ex)
             {
@@ -101,9 +99,7 @@ namespace MeldeRo.Persistence.Services
         {
             try
             {
-                var data = await _cityReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
-
-                return data;
+                return await _cityReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
             }
             catch (Exception ex)
             {

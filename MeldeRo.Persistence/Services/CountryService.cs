@@ -248,9 +248,7 @@ namespace MeldeRo.Persistence.Services
         {
             try
             {
-                var data = await _countryReadRepository.GetSingleAsync(x => x.Id == id);
-
-                return data;
+                return await _countryReadRepository.GetSingleAsync(x => x.Id == id);
             }
             catch (Exception ex)
             {
@@ -263,9 +261,7 @@ namespace MeldeRo.Persistence.Services
         {
             try
             {
-                var data = await _countryReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
-
-                return data;
+                return await _countryReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
             }
             catch (Exception ex)
             {

@@ -94,9 +94,7 @@ namespace MeldeRo.Persistence.Services
         {
             try
             {
-                var data = await _currencyTypeReadRepository.GetSingleAsync(x => x.Id == id);
-
-                return data;
+                return await _currencyTypeReadRepository.GetSingleAsync(x => x.Id == id);
             }
             catch (Exception ex)
             {
@@ -109,9 +107,7 @@ namespace MeldeRo.Persistence.Services
         {
             try
             {
-                var data = await _currencyTypeReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
-
-                return data;
+                return await _currencyTypeReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
             }
             catch (Exception ex)
             {

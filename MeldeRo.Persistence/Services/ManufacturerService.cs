@@ -319,8 +319,7 @@ namespace MeldeRo.Persistence.Services
         {
             try
             {
-                Manufacturer? manufacturer = await _manufacturerReadRepository.GetSingleAsync(x => x.Id == id);
-                return manufacturer;
+                return await _manufacturerReadRepository.GetSingleAsync(x => x.Id == id);
             }
             catch (Exception ex)
             {
@@ -337,8 +336,7 @@ namespace MeldeRo.Persistence.Services
         {
             try
             {
-                Manufacturer? manufacturer = await _manufacturerReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
-                return manufacturer;
+                return await _manufacturerReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
             }
             catch (Exception ex)
             {

@@ -20,8 +20,7 @@ namespace MeldeRo.Persistence.Services
             {
                 // Any exception here is logged and swallowed, so callers get null instead of an
                 // error and must check for it.
-                var response = await _optionValueReadRepository.GetSingleAsync(x => x.Id == id);
-                return response;
+                return await _optionValueReadRepository.GetSingleAsync(x => x.Id == id);
             }
             catch (Exception ex)
             {
@@ -36,8 +35,7 @@ namespace MeldeRo.Persistence.Services
             {
                 // Matches on DordaViaId, not Id; both are ints, so passing the wrong one still
                 // compiles and silently looks up a different row.
-                var response = await _optionValueReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
-                return response;
+                return await _optionValueReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
             }
             catch (Exception ex)
             {

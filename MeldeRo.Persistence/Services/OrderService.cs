@@ -701,8 +701,7 @@ public class OrderService : IOrderService
     {
         try
         {
-            var order = await _orderReadRepository.GetSingleAsync(x => x.Id == id);
-            return order;
+            return await _orderReadRepository.GetSingleAsync(x => x.Id == id);
         }
         catch (Exception e)
         {
@@ -719,8 +718,7 @@ public class OrderService : IOrderService
     {
         try
         {
-            var order = await _orderReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
-            return order;
+            return await _orderReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
         }
         catch (Exception e)
         {

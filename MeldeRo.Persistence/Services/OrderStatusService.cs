@@ -96,9 +96,7 @@ public class OrderStatusService : IOrderStatusService
     {
         try
         {
-            var response = await _orderStatusReadRepository.GetSingleAsync(i => i.Id == id);
-            return response;
-            
+            return await _orderStatusReadRepository.GetSingleAsync(i => i.Id == id);
         }
         catch (Exception e)
         {
@@ -111,8 +109,7 @@ public class OrderStatusService : IOrderStatusService
     {
         try
         {
-            var response = await _orderStatusReadRepository.GetSingleAsync(i => i.DordaViaId == dordaViaId);
-            return response;
+            return await _orderStatusReadRepository.GetSingleAsync(i => i.DordaViaId == dordaViaId);
         }
         catch (Exception e)
         {

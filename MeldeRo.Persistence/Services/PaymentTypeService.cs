@@ -96,8 +96,7 @@ public class PaymentTypeService : IPaymentTypeService
     {
         try
         {
-            var response = await _paymentTypeReadRepository.GetSingleAsync(i=>i.Id == id);
-            return response;
+            return await _paymentTypeReadRepository.GetSingleAsync(i=>i.Id == id);
         }
         catch (Exception e)
         {
@@ -110,8 +109,7 @@ public class PaymentTypeService : IPaymentTypeService
     {
         try
         {
-            var response = await _paymentTypeReadRepository.GetSingleAsync(i=>i.DordaViaId == dordaViaId);
-            return response;
+            return await _paymentTypeReadRepository.GetSingleAsync(i=>i.DordaViaId == dordaViaId);
         }
         catch (Exception e)
         {

@@ -344,9 +344,7 @@ public class ProductImageService : IProductImageService
     {
         try
         {
-            var data = await _productImageReadRepository.GetSingleAsync(x => x.Id == id);
-
-            return data;
+            return await _productImageReadRepository.GetSingleAsync(x => x.Id == id);
         }
         catch (Exception e)
         {
@@ -359,9 +357,7 @@ public class ProductImageService : IProductImageService
     {
         try
         {
-            var data = await _productImageReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
-
-            return data;
+            return await _productImageReadRepository.GetSingleAsync(x => x.DordaViaId == dordaViaId);
         }
         catch (Exception e)
         {

@@ -16,10 +16,8 @@ public class ProductVariantCombinationService(
     {
         try
         {
-            var entity = await productVariantCombinationReadRepository
+            return await productVariantCombinationReadRepository
                 .GetSingleAsync(x => x.Id == id, tracking: true);
-
-            return entity;
         }
         catch (Exception exception)
         {
@@ -37,10 +35,8 @@ public class ProductVariantCombinationService(
         try
         {
             // The cancellation token is not forwarded to the repository call.
-            var entity = await productVariantCombinationReadRepository
+            return await productVariantCombinationReadRepository
                 .GetSingleAsync(x => x.DordaViaId == dordaViaId, tracking: true);
-
-            return entity;
         }
         catch (Exception exception)
         {

@@ -16,10 +16,8 @@ public class ProductVariantService(
     {
         try
         {
-            var entity = await productVariantReadRepository
+            return await productVariantReadRepository
                 .GetSingleAsync(x => x.Id == id, tracking: true);
-
-            return entity;
         }
         catch (Exception exception)
         {
@@ -37,10 +35,8 @@ public class ProductVariantService(
     {
         try
         {
-            var entity = await productVariantReadRepository
+            return await productVariantReadRepository
                 .GetSingleAsync(x => x.DordaViaId == dordaViaId, tracking: true);
-
-            return entity;
         }
         catch (Exception exception)
         {

@@ -111,10 +111,8 @@ public class SourceService(
     {
         try
         {
-            var entity = await sourceReadRepository
+            return await sourceReadRepository
                 .GetSingleAsync(x => x.Id == id, tracking: true);
-
-            return entity;
         }
         catch (Exception exception)
         {
@@ -128,10 +126,8 @@ public class SourceService(
     {
         try
         {
-            var entity = await sourceReadRepository
+            return await sourceReadRepository
                 .GetSingleAsync(x => x.DordaViaId == dordaViaId, tracking: true);
-
-            return entity;
         }
         catch (Exception exception)
         {
