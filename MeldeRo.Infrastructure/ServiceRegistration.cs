@@ -23,13 +23,13 @@ public static class ServiceRegistration
 
         // A missing or unparsable DebugMode key reads as false, so the release URL is used.
         bool debug = configuration.GetValue<bool>("DebugMode");
-        string betaUrl = debug ? configuration["DordaVia:DebugUrl"] : configuration["DordaVia:ReleaseUrl"];
+        string baseUrl = debug ? configuration["DordaVia:DebugUrl"] : configuration["DordaVia:ReleaseUrl"];
 
         // The delegate runs each time a DordaViaClient is created, not at registration, so a
         // missing URL setting fails at first use rather than at startup.
         serviceCollection.AddHttpClient<IDordaViaClient, DordaViaClient>(client =>
         {
-            client.BaseAddress = new Uri(betaUrl);
+            client.BaseAddress = new Uri(baseUrl);
         });
 
         // These three registrations share the IErpClient interface, and each name keeps its own

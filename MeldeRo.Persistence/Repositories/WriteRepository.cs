@@ -20,11 +20,11 @@ namespace MeldeRo.Persistence.Repositories
         /// <summary>
         /// Adding marks the entity as Added; a key the database generates is filled in on save.
         /// </summary>
-        public async Task AddAsync(T model)
-            => await Table.AddAsync(model);
+        public async Task AddAsync(T entity)
+            => await Table.AddAsync(entity);
 
-        public async Task AddRangeAsync(IEnumerable<T> datas)
-            => await Table.AddRangeAsync(datas);
+        public async Task AddRangeAsync(IEnumerable<T> entities)
+            => await Table.AddRangeAsync(entities);
 
         public void Remove(T entity) => Table.Remove(entity);
 

@@ -357,7 +357,7 @@ public class NetsisErpClient : IErpClient
                     // On success, the code the ERP echoes back is stored locally and on the sales
                     // platform. It is also used for the slip, so a code changed by the server
                     // takes precedence.
-                    var createResponse = await _restApiHelper.PostAsync<NetsisQueryResponse2<CreateCustomerDto>>(_httpClient, new RestApiRequest
+                    var createResponse = await _restApiHelper.PostAsync<NetsisSingleQueryResponse<CreateCustomerDto>>(_httpClient, new RestApiRequest
                     {
                         Endpoint = "/api/v2/ARPs",
                         Body = createRequest,
@@ -466,7 +466,7 @@ public class NetsisErpClient : IErpClient
                     Kalems = kalems
                 };
 
-                var orderResponse = await _restApiHelper.PostAsync<NetsisQueryResponse2<object>>(_httpClient, new RestApiRequest
+                var orderResponse = await _restApiHelper.PostAsync<NetsisSingleQueryResponse<object>>(_httpClient, new RestApiRequest
                 {
                     Endpoint = "/api/v2/ItemSlips",
                     Body = itemSlipRequest,

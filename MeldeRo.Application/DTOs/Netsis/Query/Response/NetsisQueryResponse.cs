@@ -16,7 +16,7 @@ namespace MeldeRo.Application.DTOs.Netsis.Query.Response
     /// <summary>
     /// Same wrapper as above, but Data holds one value instead of a list.
     /// </summary>
-    public class NetsisQueryResponse2<T>
+    public class NetsisSingleQueryResponse<T>
     {
         public bool IsSuccessful { get; set; }
         public T Data { get; set; }
