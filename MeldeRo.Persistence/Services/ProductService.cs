@@ -463,7 +463,7 @@ namespace MeldeRo.Persistence.Services
                 {
                     Product? localProduct = null;
 
-                    // 1. Model Sync; a store product already linked to a local product is not
+                    // Model Sync; a store product already linked to a local product is not
                     // linked to a second one.
                     if (!string.IsNullOrWhiteSpace(item.Model) && !productByDordaViaId.ContainsKey(item.Id) && unsyncedProductByModel.TryGetValue(item.Model, out var foundProduct))
                     {

@@ -10,6 +10,7 @@ using MeldeRo.Application.DTOs.NebimV3.ReadNebimV3.Response;
 using MeldeRo.Application.DTOs.Order.UpdateOrderErpCode.Request;
 using MeldeRo.Application.Helpers;
 using MeldeRo.Domain.Entities;
+using MeldeRo.Domain.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -120,9 +121,9 @@ namespace MeldeRo.Infrastructure.Vendor.Erp.NebimV3
 
                     // Products are created before their images are processed, and both calls
                     // receive the same ERP product list.
-                    await _productService.CreateAsync(products.Data, 3, cancellationToken);
+                    await _productService.CreateAsync(products.Data, (int)SourceEnum.NebimV3, cancellationToken);
 
-                    await _productImageService.ProcessImagesAsync(products.Data, readNebimV3.Data.ImageProcessMode, 3, cancellationToken);
+                    await _productImageService.ProcessImagesAsync(products.Data, readNebimV3.Data.ImageProcessMode, (int)SourceEnum.NebimV3, cancellationToken);
                 }
             }
         }

@@ -267,7 +267,7 @@ public class NetsisErpClient : IErpClient
 
                     // Keeps the sales platform's customer record in step with the account found in
                     // the ERP.
-                    var updateErpCodeResponse = await _dordaviaClient.UpdateCustomerErpCodeAsync(new UpdateCustomerErpCodeRequest()
+                    await _dordaviaClient.UpdateCustomerErpCodeAsync(new UpdateCustomerErpCodeRequest()
                     {
                         Id = order.Customer.DordaViaId,
                         ErpCode = cariKodu
@@ -367,7 +367,7 @@ public class NetsisErpClient : IErpClient
                     if (createResponse.IsSuccess && (createResponse.Data?.IsSuccessful ?? false) && createResponse.Data.Data is not null)
                     {
                         await _customerService.UpdateSyncStatusAsync(order.Customer.Id, createResponse.Data.Data.CariTemelBilgi.CARI_KOD, cancellationToken);
-                        var updateErpCodeResponse = await _dordaviaClient.UpdateCustomerErpCodeAsync(new UpdateCustomerErpCodeRequest()
+                        await _dordaviaClient.UpdateCustomerErpCodeAsync(new UpdateCustomerErpCodeRequest()
                         {
                             Id = order.Customer.DordaViaId,
                             ErpCode = createResponse.Data.Data.CariTemelBilgi.CARI_KOD
@@ -486,7 +486,7 @@ public class NetsisErpClient : IErpClient
                         Id = order.DordaViaId,
                         ErpCode = yeniFatirsNo
                     };
-                    var updateErpCodeResponse = await _dordaviaClient.UpdateOrderErpCodeAsync(updateRequest, cancellationToken);
+                    await _dordaviaClient.UpdateOrderErpCodeAsync(updateRequest, cancellationToken);
 
                     _logger.LogInformation("Siparis ERP'ye gonderildi. OrderId: {OrderId}, FatIrsNo: {No}", order.Id, yeniFatirsNo);
                 }
