@@ -5,6 +5,6 @@ namespace MeldeRo.Domain.Enums;
 /// </summary>
 public enum SyncOrderSource
 {
-    NebimV3 = 3,
-    Netsis = 16
+    NebimV3 = (int)SourceEnum.NebimV3,
+    Netsis = (int)SourceEnum.Netsis
 }
